@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Reflection;
 using Janus.Windows.UI.Dock;
 using Janus.Windows.UI;
-using PelveVia.Ui.ContentNavigation;
 namespace PelveVia.Ui
 {
 	public class AbstractContent : UserControl

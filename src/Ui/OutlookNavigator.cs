@@ -23,7 +23,7 @@ namespace PelveVia.Ui
                 
                 _parentPanel.InnerContainer.Controls.Add(staticNavigator);
 
-                staticNavigator.Dock = DockStyle.Fill;
+                staticNavigator.Dock = System.Windows.Forms.DockStyle.Fill;
                 _parentPanel.CaptionVisible = staticNavigator.JanusCaptionVisible;
                 _parentPanel.Text = staticNavigator.Caption;
                 _parentPanel.Icon = staticNavigator.Icon;
