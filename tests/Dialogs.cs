@@ -53,3 +53,43 @@ namespace PelveVia.Tests
 		}
 	}
 }
+
+namespace PelveVia.Tests
+{
+	using System.Collections.Generic;
+	using System.Reflection;
+
+	/// <summary>
+	/// Answers, in order, the message boxes shown on this thread while it lives, and keeps their
+	/// texts. Under Mono a message box is a MessageBoxForm that holds its text in msgbox_text.
+	/// </summary>
+	public sealed class MessageBoxes : IDisposable
+	{
+		private readonly Timer timer = new Timer { Interval = 50 };
+		private readonly Queue<DialogResult> answers;
+		public readonly List<string> Texts = new List<string>();
+
+		public MessageBoxes(params DialogResult[] answers)
+		{
+			this.answers = new Queue<DialogResult>(answers);
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form.GetType().Name == "MessageBoxForm" && form.Visible && form.DialogResult == DialogResult.None)
+					{
+						Texts.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
+						form.DialogResult = this.answers.Count > 0 ? this.answers.Dequeue() : DialogResult.OK;
+						break;
+					}
+				}
+			};
+			timer.Start();
+		}
+
+		public void Dispose()
+		{
+			timer.Dispose();
+		}
+	}
+}

@@ -110,8 +110,19 @@ namespace Janus.Windows.EditControls
 			set { base.SelectedItem = value; }
 		}
 
+		/// <summary>
+		/// Windows Forms under Mono sizes the list before OnDropDown, so a list that the handler
+		/// changed is opened once more to show what it holds.
+		/// </summary>
 		protected override void OnDropDown(EventArgs e)
 		{
+			if (reopening)
+			{
+				reopening = false;
+				base.OnDropDown(e);
+				return;
+			}
+			int count = base.Items.Count;
 			CancelEventArgs args = new CancelEventArgs();
 			DroppingDown?.Invoke(this, args);
 			if (args.Cancel)
@@ -120,7 +131,18 @@ namespace Janus.Windows.EditControls
 				return;
 			}
 			base.OnDropDown(e);
+			if (base.Items.Count != count && IsHandleCreated)
+			{
+				reopening = true;
+				BeginInvoke((MethodInvoker)delegate
+				{
+					DroppedDown = false;
+					DroppedDown = true;
+				});
+			}
 		}
+
+		private bool reopening;
 
 		protected override void OnSelectedIndexChanged(EventArgs e)
 		{
