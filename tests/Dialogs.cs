@@ -1,85 +1,40 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 
 namespace PelveVia.Tests
 {
 	/// <summary>
-	/// Shows a modal dialog and acts on it from a timer of the dialog's own message loop. A
-	/// failure inside the action closes the dialog and is thrown again after it.
+	/// Acts once on each visible form that matches, from a timer of this thread's message loops,
+	/// so that a test can answer the dialogs its calls open. A failure inside the action closes
+	/// that form and is thrown again by Dispose.
 	/// </summary>
-	public static class Dialogs
-	{
-		public static DialogResult ShowAndAct(Form form, Action<Form> act)
-		{
-			Exception failure = null;
-			Timer timer = new Timer { Interval = 50 };
-			timer.Tick += delegate
-			{
-				if (form.Visible)
-				{
-					timer.Stop();
-					try
-					{
-						act(form);
-					}
-					catch (Exception ex)
-					{
-						failure = ex;
-						form.Close();
-					}
-				}
-			};
-			timer.Start();
-			DialogResult result;
-			try
-			{
-				result = form.ShowDialog();
-			}
-			finally
-			{
-				timer.Dispose();
-			}
-			if (failure != null)
-			{
-				ExceptionDispatchInfo.Capture(failure).Throw();
-			}
-			return result;
-		}
-
-		public static T Find<T>(Control parent, string name) where T : Control
-		{
-			return (T)parent.Controls.Find(name, true)[0];
-		}
-	}
-}
-
-namespace PelveVia.Tests
-{
-	using System.Collections.Generic;
-	using System.Reflection;
-
-	/// <summary>
-	/// Answers, in order, the message boxes shown on this thread while it lives, and keeps their
-	/// texts. Under Mono a message box is a MessageBoxForm that holds its text in msgbox_text.
-	/// </summary>
-	public sealed class MessageBoxes : IDisposable
+	public class Watcher : IDisposable
 	{
 		private readonly Timer timer = new Timer { Interval = 50 };
-		private readonly Queue<DialogResult> answers;
-		public readonly List<string> Texts = new List<string>();
+		private readonly HashSet<Form> handled = new HashSet<Form>();
+		private Exception failure;
 
-		public MessageBoxes(params DialogResult[] answers)
+		public Watcher(Func<Form, bool> match, Action<Form> act)
 		{
-			this.answers = new Queue<DialogResult>(answers);
 			timer.Tick += delegate
 			{
 				foreach (Form form in Application.OpenForms)
 				{
-					if (form.GetType().Name == "MessageBoxForm" && form.Visible && form.DialogResult == DialogResult.None)
+					if (form.Visible && !handled.Contains(form) && match(form))
 					{
-						Texts.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
-						form.DialogResult = this.answers.Count > 0 ? this.answers.Dequeue() : DialogResult.OK;
+						handled.Add(form);
+						try
+						{
+							act(form);
+						}
+						catch (Exception ex)
+						{
+							failure = failure ?? ex;
+							form.Close();
+						}
 						break;
 					}
 				}
@@ -87,9 +42,55 @@ namespace PelveVia.Tests
 			timer.Start();
 		}
 
-		public void Dispose()
+		public virtual void Dispose()
 		{
 			timer.Dispose();
+			if (failure != null)
+			{
+				ExceptionDispatchInfo.Capture(failure).Throw();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Answers, in order, the message boxes shown while it lives (OK when no answer is left), and
+	/// keeps their texts. Under Mono a message box is a MessageBoxForm that holds its text in
+	/// msgbox_text.
+	/// </summary>
+	public sealed class MessageBoxes : Watcher
+	{
+		public readonly List<string> Texts;
+
+		public MessageBoxes(params DialogResult[] answers) : this(new Queue<DialogResult>(answers), new List<string>())
+		{
+		}
+
+		private MessageBoxes(Queue<DialogResult> answers, List<string> texts) : base(f => f.GetType().Name == "MessageBoxForm", f =>
+		{
+			texts.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f));
+			f.DialogResult = answers.Count > 0 ? answers.Dequeue() : DialogResult.OK;
+		})
+		{
+			Texts = texts;
+		}
+	}
+
+	public static class Dialogs
+	{
+		/// <summary>
+		/// Shows a modal dialog and acts on it once it is visible.
+		/// </summary>
+		public static DialogResult ShowAndAct(Form form, Action<Form> act)
+		{
+			using (new Watcher(f => f == form, act))
+			{
+				return form.ShowDialog();
+			}
+		}
+
+		public static T Find<T>(Control parent, string name) where T : Control
+		{
+			return (T)parent.Controls.Find(name, true)[0];
 		}
 	}
 }

@@ -15,11 +15,14 @@ namespace PelveVia.Tests
 	{
 		public static int Main()
 		{
+			// Only the tests of unhandled exceptions connect a main form to Application.ThreadException.
+			PelveVia.Ui.AbstractMainForm.ConnectToThreadException = false;
 			int passed = 0, failed = 0;
 			using (ManualResetEvent done = new ManualResetEvent(false))
 			using (AssemblyRunner runner = AssemblyRunner.WithoutAppDomain(Assembly.GetEntryAssembly().Location))
 			{
-				runner.OnTestPassed = info => { passed++; Console.WriteLine("PASS " + info.TestDisplayName); };
+				runner.OnTestStarting = info => Console.WriteLine("START " + info.TestDisplayName);
+				runner.OnTestPassed = info => { passed++; Console.WriteLine("PASS " + info.TestDisplayName + " " + info.ExecutionTime + "s"); };
 				runner.OnTestFailed = info =>
 				{
 					failed++;

@@ -525,6 +525,11 @@ namespace PelveVia.ErrorHandling
 		{
 			int start = str.IndexOf("in ") + 3;
 			int end = str.IndexOf(":line");
+			// Mono writes a frame's place as "in file:42" or "in <module id>:0", without ":line".
+			if (end < 0)
+			{
+				end = str.LastIndexOf(':');
+			}
 			
 			StringBuilder file = new StringBuilder();
 			file.Append("w <i>");
