@@ -327,6 +327,20 @@ namespace PelveVia.Tests
 		}
 
 		[Fact]
+		public void AnExceptionOnTheUiThreadGoesToTheLogDatabaseWhenSoSet()
+		{
+			var rows = sql.Model.Find("TestDb").Find("ErrorLog").Rows;
+			string marker = "do bazy " + Guid.NewGuid();
+			UnhandledExceptions.ThrowOnUiThread(new InvalidOperationException(marker), form =>
+			{
+				form.ShowErrorMessageBoxex = false;
+				form.LogErrorsToDataBase = true;
+			});
+			Assert.Equal(1, rows.Count(row => ((string)row[1]).Contains(marker)));
+			Assert.DoesNotContain(marker, ErrorsLog.Read());
+		}
+
+		[Fact]
 		public void AFailedInsertWritesBothExceptionsToErrorsLog()
 		{
 			AbstractMainForm.LogDataBaseName = "NoSuchTable";
