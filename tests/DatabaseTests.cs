@@ -155,37 +155,41 @@ namespace PelveVia.Tests
 			Assert.Contains(expected, CheckConnection(server, login, "secret", database));
 		}
 
-		[Fact]
-		public void DatabaseListComesFromTheServerAndItsNewItemAsksForAName()
+		/// <summary>
+		/// Drops the database list down and chooses its new-database item; gives the items it
+		/// listed and the text that was left.
+		/// </summary>
+		private string[] ChooseNewDatabase(AddDatabeseEventHandler handler, out string text)
 		{
 			using (DBSettingsForm form = new DBSettingsForm(new DBSettings("klucz")) { AddEmptyDatabase = true })
 			{
-				form.AddDatabese += (sender, e) => { e.NewDataBaseName = "NowaBaza"; e.DatabaseAddedSuccessfully = true; };
+				if (handler != null)
+				{
+					form.AddDatabese += handler;
+				}
 				form.Show();
 				Fill(form, sql.Address, "tester", "secret", "");
 				ComboBox databases = Dialogs.Find<ComboBox>(form, "_uiDatabasesComboBox");
 				databases.DroppedDown = true;
 				Application.DoEvents();
 				databases.DroppedDown = false;
-				Assert.Equal(new[] { "master", "TestDb", "Closed", NewDatabase }, databases.Items.Cast<object>().Select(i => i.ToString()));
+				string[] listed = databases.Items.Cast<object>().Select(i => i.ToString()).ToArray();
+				databases.SelectedIndex = listed.Length - 1;
+				text = databases.Text;
+				form.Close();
+				return listed;
+			}
+		}
 
-				databases.SelectedIndex = 3;
-				Assert.Equal("NowaBaza", databases.Text);
-				Assert.Equal(5, databases.Items.Count);
-				form.Close();
-			}
-			using (DBSettingsForm form = new DBSettingsForm(new DBSettings("klucz")) { AddEmptyDatabase = true })
-			{
-				form.Show();
-				Fill(form, sql.Address, "tester", "secret", "");
-				ComboBox databases = Dialogs.Find<ComboBox>(form, "_uiDatabasesComboBox");
-				databases.DroppedDown = true;
-				Application.DoEvents();
-				databases.DroppedDown = false;
-				databases.SelectedIndex = 3;
-				Assert.Equal("", databases.Text);
-				form.Close();
-			}
+		[Fact]
+		public void DatabaseListComesFromTheServerAndItsNewItemAsksForAName()
+		{
+			string text;
+			Assert.Equal(new[] { "master", "TestDb", "Closed", NewDatabase },
+				ChooseNewDatabase((sender, e) => { e.NewDataBaseName = "NowaBaza"; e.DatabaseAddedSuccessfully = true; }, out text));
+			Assert.Equal("NowaBaza", text);
+			ChooseNewDatabase(null, out text);
+			Assert.Equal("", text);
 		}
 
 		[Fact]
