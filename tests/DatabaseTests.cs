@@ -142,8 +142,9 @@ namespace PelveVia.Tests
 		[Fact]
 		public void CheckConnectionToAHostWithoutServerReportsNoDefaultInstance()
 		{
+			// A loopback address on which nothing listens: the README's servers take 127.0.0.1 only.
 			Assert.Equal("Uzyskano połączenie ze zdalnym komputerem jednak nie odnaleziono na nim domyślnej instancji SQL Servera.",
-				CheckConnection("127.0.0.1", "tester", "secret", "TestDb"));
+				CheckConnection("127.0.0.77", "tester", "secret", "TestDb"));
 		}
 
 		[Theory]
@@ -361,7 +362,12 @@ namespace PelveVia.Tests
 		public static string Read()
 		{
 			System.Diagnostics.Trace.Flush();
-			using (FileStream stream = new FileStream(Path.Combine(Application.StartupPath, "Errors.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+			string file = Path.Combine(Application.StartupPath, "Errors.log");
+			if (!File.Exists(file))
+			{
+				return "";
+			}
+			using (FileStream stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 			using (StreamReader reader = new StreamReader(stream))
 			{
 				return reader.ReadToEnd();
