@@ -213,8 +213,12 @@ namespace PelveVia.Tests
 			{
 				shell.Form.ShowCurrentStartupPage();
 				AbstractContent start = shell.Form.CurrentContent;
-				new Child(start).Show();
+				Child child = new Child(start);
+				child.Show();
 				Assert.Equal("A->B", start.UiPanel.Text);
+				child.Close();
+				Assert.Equal("A", start.UiPanel.Text);
+				Assert.Equal("A", shell.Form.ContentPanel.SelectedPanel.Text);
 			}
 		}
 
@@ -350,10 +354,37 @@ namespace PelveVia.Tests
 					Assert.Equal(240, form.NaviPanel.Width);
 					Assert.True(form.ContextPanel.Closed);
 				}
+				File.WriteAllText(file, "<Layout><Panel Id=\"63cfdb46-0cc7-494c-83cd-7ba5aafeba01\" Width=\"szeroki\" /></Layout>");
+				using (AbstractMainForm form = new AbstractMainForm())
+				{
+					form.Show();
+					Assert.False(FrameworkManager.GetInstance().IsLayoutLoaded);
+				}
 			}
 			finally
 			{
 				File.Delete(file);
+			}
+		}
+
+		[Fact]
+		public void FreezingOverlaysAPictureOfTheFormUntilUnfrozen()
+		{
+			using (Shell shell = new Shell())
+			{
+				AbstractMainForm form = shell.Form;
+				form.BackColor = Color.Red;
+				Application.DoEvents();
+				form.Refresh();
+				PictureBox overlay = Dialogs.Find<PictureBox>(form, "_uiTmpFreezerPicture");
+				form.FreezeAll(FreezingTransformationType.None);
+				Assert.True(overlay.Visible);
+				Bitmap picture = (Bitmap)overlay.Image;
+				Assert.Equal(form.ClientSize, picture.Size);
+				Assert.Equal(Color.Red.ToArgb(), picture.GetPixel(picture.Width / 4, picture.Height / 2).ToArgb());
+				form.UnfreezeMainPanel();
+				Assert.False(overlay.Visible);
+				Assert.Null(overlay.Image);
 			}
 		}
 	}

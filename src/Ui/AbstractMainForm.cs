@@ -120,7 +120,7 @@ namespace PelveVia.Ui
 		private object _lastCurrentContent;
 
 		[DllImport("gdi32.dll", EntryPoint = "BitBlt")]
-		public static extern bool BitBlt(int hdcDest, int nXDest, int nYDest, int nWidth, int nHeight, int hdcSrc, int nXSrc, int nYSrc, int dwRop);
+		public static extern bool BitBlt(IntPtr hdcDest, int nXDest, int nYDest, int nWidth, int nHeight, IntPtr hdcSrc, int nXSrc, int nYSrc, int dwRop);
 
 		public AbstractMainForm()
 		{
@@ -228,7 +228,7 @@ namespace PelveVia.Ui
 				Graphics graphics2 = Graphics.FromImage(bitmap);
 				IntPtr hdc = graphics.GetHdc();
 				IntPtr hdc2 = graphics2.GetHdc();
-				BitBlt(hdc2.ToInt32(), 0, 0, imageSource.ClientRectangle.Width, imageSource.ClientRectangle.Height, hdc.ToInt32(), 0, 0, 13369376);
+				BitBlt(hdc2, 0, 0, imageSource.ClientRectangle.Width, imageSource.ClientRectangle.Height, hdc, 0, 0, 13369376);
 				graphics.ReleaseHdc(hdc);
 				graphics2.ReleaseHdc(hdc2);
 				Bitmap bitmap2 = bitmap;

@@ -240,14 +240,13 @@ namespace PelveVia.Ui
             if (_contentStack.Count > 0)
             {
                 _lastAbstractContent.Focus();
+                // Ustawienie Caption lub tytułu wlaściwego panelu
+                SetCaption();
                 this.Text = ((AbstractContent)_contentStack.Peek()).CaptionOnTab;
                 // Unlike AddContent, a null icon is assigned here too.
                 Icon = ((AbstractContent)_contentStack.Peek()).IconOnTab;
 
                 OnContentContainerChanged();
-
-                // Ustawienie Caption lub tytułu wlaściwego panelu
-                SetCaption();
 
                 LastAbstractContent.Active = true;
             }
