@@ -42,7 +42,15 @@ namespace PelveVia.Example
 
 			MenuStrip menu = new MenuStrip();
 			ToolStripMenuItem tools = new ToolStripMenuItem("&Narzędzia");
-			tools.DropDownItems.Add("&Baza danych...", null, delegate { new DBSettingsForm(dbSettings).ShowDialog(this); });
+			tools.DropDownItems.Add("&Baza danych...", null, delegate
+			{
+				// The dialog says the application closes when the settings changed; closing is the host's part.
+				string before = dbSettings.ConnectionString;
+				if (new DBSettingsForm(dbSettings).ShowDialog(this) == DialogResult.OK && dbSettings.ConnectionString != before)
+				{
+					Close();
+				}
+			});
 			tools.DropDownItems.Add("&Dostosuj...", null, delegate { new CustomizeCommandManagerDialog().ShowDialog(this); });
 			tools.DropDownItems.Add("&Skróty...", null, delegate { new KeyboardCommandManagerDialog().ShowDialog(this); });
 			tools.DropDownItems.Add("&Nowy pasek...", null, delegate { new NameToolBarForm().ShowDialog(this); });
