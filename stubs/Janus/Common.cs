@@ -1,7 +1,6 @@
 // Stand-in for the Janus Windows Forms controls (not served by any registry), written from
 // PelveVia's callers: the shared enums and styles, the visual style manager and the status bar,
 // built on plain Windows Forms.
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -35,25 +34,12 @@ namespace Janus.Windows.GridEX
 namespace Janus.Windows.Common
 {
 	/// <summary>
-	/// Keeps the controls that take part in the application's visual style.
+	/// The stand-in has one visual style, which every control already shows.
 	/// </summary>
 	public class VisualStyleManager : Component
 	{
-		private readonly List<Control> controls = new List<Control>();
-
 		public void AddControl(Control control, bool includeChildren)
 		{
-			if (!controls.Contains(control))
-			{
-				controls.Add(control);
-			}
-			if (includeChildren)
-			{
-				foreach (Control child in control.Controls)
-				{
-					AddControl(child, true);
-				}
-			}
 		}
 	}
 }

@@ -66,11 +66,9 @@ namespace SqlServerStandIn
 			return Databases.FirstOrDefault(d => d.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
 		}
 
-		public bool Exists(string name)
-		{
-			return DatabaseNames.Any(n => n.Equals(name, StringComparison.OrdinalIgnoreCase));
-		}
-
+		/// <summary>
+		/// False also for a database that does not exist.
+		/// </summary>
 		public bool MayUse(string login, string database)
 		{
 			if (database.Equals(Master, StringComparison.OrdinalIgnoreCase))

@@ -231,7 +231,7 @@ namespace SqlServerStandIn
 				reply.Done(0xFD, DoneError, 0);
 				return false;
 			}
-			if (!model.Exists(requestedDatabase) || !model.MayUse(user, requestedDatabase))
+			if (!model.MayUse(user, requestedDatabase))
 			{
 				reply.Message(0xAA, 4060, 11, "Cannot open database \"" + requestedDatabase + "\" requested by the login. The login failed.");
 				reply.Message(0xAA, 18456, 14, "Login failed for user '" + user + "'.");
