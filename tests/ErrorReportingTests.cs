@@ -129,6 +129,30 @@ namespace PelveVia.Tests
 		}
 
 		[Fact]
+		public void AContactThatCannotBeSavedDoesNotStopTheSending()
+		{
+			string config = System.IO.Path.Combine(Application.StartupPath, "ErrorMessageConfig.cnf");
+			System.IO.File.Delete(config);
+			System.IO.Directory.CreateDirectory(config);
+			try
+			{
+				using (new Watcher(f => f is ErrorMessageBox, f =>
+				{
+					Dialogs.Find<TextBox>(f, "uiTextContact").Text = "Jan Kowalski";
+					Dialogs.Find<Button>(f, "uiSend").PerformClick();
+				}))
+				{
+					ErrorMessageBox.Show("Awaria", Thrown());
+				}
+				Assert.Equal(1, smtp.ReceivedEmailCount);
+			}
+			finally
+			{
+				System.IO.Directory.Delete(config);
+			}
+		}
+
+		[Fact]
 		public void AnUnreachableServerIsReportedAndTheReportStaysOpen()
 		{
 			TcpListener closed = new TcpListener(IPAddress.Loopback, 0);

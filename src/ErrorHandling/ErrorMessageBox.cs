@@ -58,6 +58,7 @@ namespace PelveVia.ErrorHandling
                 form.Icon = WindowIcon;
             }
             form.ShowDialog();
+            form.Dispose();
         }
 
         /// <summary>
@@ -126,7 +127,7 @@ namespace PelveVia.ErrorHandling
 
 
             // The contact is saved before sending, so it is kept even if sending fails or is
-            // cancelled.
+            // cancelled. A config file that cannot be written does not stop the sending.
             saveContact(uiTextContact.Text);
             ErrorSending frm = new ErrorSending(title, addtionalInfo, tempFilePath, 
                 exception, uiCusMessage.Text, uiTextContact.Text, SmtpServer, SmtpPort, destinationEmail,
@@ -134,7 +135,9 @@ namespace PelveVia.ErrorHandling
 
             // Only a successful send closes the dialog. Otherwise the user can edit the report and
             // try again.
-            if (frm.ShowDialog() == DialogResult.OK)
+            DialogResult result = frm.ShowDialog();
+            frm.Dispose();
+            if (result == DialogResult.OK)
             {
                 Close();
             }
@@ -176,7 +179,17 @@ namespace PelveVia.ErrorHandling
             // An empty contact is not saved, so the earlier saved value stays in place.
             if (text != null && text.Length > 0)
             {
-                new ErrorMessageConfig() { Contact = text }.SaveConfig();
+                try
+                {
+                    new ErrorMessageConfig() { Contact = text }.SaveConfig();
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    // A folder the user may not write keeps the earlier saved contact.
+                }
+                catch (IOException)
+                {
+                }
             }
         }
 
@@ -283,8 +296,10 @@ namespace PelveVia.ErrorHandling
         {
             // FromHbitmap makes a GDI+ copy, so Cleanup can delete the GDI bitmap afterwards.
             Image b = Image.FromHbitmap(new IntPtr(hBitmap));
-            Image b2 = new Bitmap(b, Image.FromHbitmap(new IntPtr(hBitmap)).Width, Image.FromHbitmap(new IntPtr(hBitmap)).Height);
+            Image b2 = new Bitmap(b, b.Width, b.Height);
             b2.Save(fileName, imageFormat);
+            b2.Dispose();
+            b.Dispose();
         }
     }
 
