@@ -71,6 +71,10 @@ namespace PelveVia.Tests
 
 			settings.LoadSettings(file + ".missing");
 			Assert.Equal("s1", settings.Server);
+
+			File.WriteAllText(file, "<NewDataSet><Table1><Server></Server><Login></Login><Pass></Pass><Database></Database></Table1></NewDataSet>");
+			Assert.True(System.Threading.Tasks.Task.Run(() => settings.LoadSettings()).Wait(10000));
+			Assert.Equal("", settings.Server);
 			File.Delete(file);
 		}
 

@@ -90,7 +90,7 @@ namespace PelveVia.Utils
 					CS.Write(ByteArray, 0, ByteArray.Length);
 					pom = MS.Length + pom;
 				}
-				while (max >= pom);
+				while (ByteArray.Length > 0 && max >= pom);
 			
 				//Get decrypted data...
 				string strResult = new UTF8Encoding().GetString(MS.GetBuffer(), 0, (int)MS.Length);
