@@ -55,6 +55,7 @@ namespace PelveVia.Tests
 			loaded.LoadSettings();
 			Assert.Equal(new[] { "serwer", "login", "hasło", "baza" }, new[] { loaded.Server, loaded.Login, loaded.Password, loaded.Database });
 			File.Delete(file);
+			Assert.ThrowsAny<IOException>(() => saved.SaveSettings(Path.Combine(Application.StartupPath, Guid.NewGuid().ToString(), "dbSettings.xml")));
 		}
 
 		[Fact]
@@ -107,6 +108,15 @@ namespace PelveVia.Tests
 			Dialogs.Find<ComboBox>(form, "_uiDatabasesComboBox").Text = database;
 		}
 
+		/// <summary>
+		/// Client connections to the stand-in that are still open.
+		/// </summary>
+		private int OpenConnections()
+		{
+			return System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections()
+				.Count(c => c.State == System.Net.NetworkInformation.TcpState.Established && c.RemoteEndPoint.Port == sql.Server.Port);
+		}
+
 		private string CheckConnection(string server, string login, string password, string database)
 		{
 			using (DBSettingsForm form = new DBSettingsForm(new DBSettings("klucz")))
@@ -114,7 +124,9 @@ namespace PelveVia.Tests
 			{
 				form.Show();
 				Fill(form, server, login, password, database);
+				int open = OpenConnections();
 				Dialogs.Find<Button>(form, "_uiCheckConnectionButton").PerformClick();
+				Assert.Equal(open, OpenConnections());
 				form.Close();
 				return boxes.Texts.Single();
 			}

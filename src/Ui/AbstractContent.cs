@@ -267,8 +267,8 @@ namespace PelveVia.Ui
 
         public InheritableBoolean UseCaptionFormatStyle
         {
-            get { return UiPanel.UseActiveCaptionStyle; }
-            set { UiPanel.UseActiveCaptionStyle = value; }
+            get { return UiPanel.UseCaptionFormatStyle; }
+            set { UiPanel.UseCaptionFormatStyle = value; }
         }
 
         public InheritableBoolean UseActiveCaptionFormatStyle

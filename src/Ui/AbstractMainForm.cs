@@ -210,6 +210,12 @@ namespace PelveVia.Ui
 			{
 				components.Dispose();
 			}
+			if (disposing)
+			{
+				Application.ThreadException -= Application_ThreadException;
+				AbstractContent.ContentShowed -= AbstractContent_ContentShowed;
+				AbstractContent.ContentClosed -= AbstractContent_ContentClosed;
+			}
 			base.Dispose(disposing);
 		}
 
@@ -382,11 +388,17 @@ namespace PelveVia.Ui
 			int hGdiObj = GDI32.CreateCompatibleBitmap(windowDC, GDI32.GetDeviceCaps(windowDC, 8), GDI32.GetDeviceCaps(windowDC, 10));
 			GDI32.SelectObject(hdc, hGdiObj);
 			GDI32.BitBlt(hdc, 0, 0, GDI32.GetDeviceCaps(windowDC, 8), GDI32.GetDeviceCaps(windowDC, 10), windowDC, 0, 0, 13369376);
-			Bitmap bitmap = new Bitmap(Image.FromHbitmap(new IntPtr(hGdiObj)), Image.FromHbitmap(new IntPtr(hGdiObj)).Width, Image.FromHbitmap(new IntPtr(hGdiObj)).Height);
+			Image image = Image.FromHbitmap(new IntPtr(hGdiObj));
+			Bitmap bitmap = new Bitmap(image, image.Width, image.Height);
+			image.Dispose();
 			Cleanup(hGdiObj, windowDC, hdc);
 			MemoryStream memoryStream = new MemoryStream();
-			new Bitmap(bitmap, 640, 480).Save(memoryStream, ImageFormat.Gif);
+			Bitmap small = new Bitmap(bitmap, 640, 480);
+			small.Save(memoryStream, ImageFormat.Gif);
+			small.Dispose();
+			bitmap.Dispose();
 			byte[] inArray = memoryStream.ToArray();
+			memoryStream.Dispose();
 			return Symmetric.EncryptData("CHANGEME", Convert.ToBase64String(inArray));
 		}
 

@@ -313,6 +313,8 @@ namespace PelveVia.Ui
         /// </summary>
         private void closeContent(UIPanel panelGroup)
         {
+            // Balances the resume below, so the caller's own suspend still holds.
+            SuspendGroupLayout();
             int captionHeight = getCaptionHeight(panelGroup);
             // Setting both the minimum and maximum to the caption height pins the panel to its
             // bar. Disabling the inner container stops the hidden controls from taking input.

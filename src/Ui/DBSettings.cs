@@ -94,11 +94,8 @@ namespace PelveVia.Ui
 			r["Pass"] = Symmetric.EncryptData(_key,_password);
 			r["Database"] = Symmetric.EncryptData(_key,_database);
 
-			try
-			{
-				ds.WriteXml(settingsFile);
-			}
-			catch{}
+			// A file that cannot be written throws, so the caller does not take the settings as saved.
+			ds.WriteXml(settingsFile);
 		}
 
 		
@@ -137,10 +134,17 @@ namespace PelveVia.Ui
 			{
 				// persist security info=True keeps the password in SqlConnection.ConnectionString
 				// after Open, so the comparison in Connection still matches and an open connection
-				// is not replaced.
-				string cnString = "trusted_connection=false;workstation id="+Environment.MachineName +";User Id="+_login+";data source=" +_server+";persist security info=True;initial catalog="+_database+";Connect Timeout=5;";
-				if (_password.Trim()!="") cnString+="password="+_password;
-				return cnString;
+				// is not replaced. The builder quotes every value, so none can add keywords of its own.
+				SqlConnectionStringBuilder cnString = new SqlConnectionStringBuilder();
+				cnString.IntegratedSecurity = false;
+				cnString.WorkstationID = Environment.MachineName;
+				cnString.UserID = _login;
+				cnString.DataSource = _server;
+				cnString.PersistSecurityInfo = true;
+				cnString.InitialCatalog = _database;
+				cnString.ConnectTimeout = 5;
+				if (_password.Trim()!="") cnString.Password = _password;
+				return cnString.ConnectionString;
 			}
 		}
 
@@ -156,6 +160,7 @@ namespace PelveVia.Ui
 					}
 					else if (_connection.ConnectionString!=this.ConnectionString)
 					{
+						_connection.Dispose();
 						_connection = null;
 						_connection = new SqlConnection(this.ConnectionString);
 					}

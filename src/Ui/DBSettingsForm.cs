@@ -443,6 +443,8 @@ namespace PelveVia.Ui
 			if(res != 1)
 			{
 				MessageBox.Show(PodajKomunikatBledu(res) + "\n\rDostepne bazy danych nie mogą zostac wyświetlone.", "Ustawienia bazy danych");
+				// Forgets the server, so the next drop-down with the same values tries again.
+				this._lastServer = null;
 				return;
 			}
 
@@ -506,7 +508,7 @@ namespace PelveVia.Ui
 			}
 			catch(Exception dbsEx)
 			{
-				dbsEx.ToString();
+				MessageBox.Show("Wystąpił problem podczas pobierania listy baz danych.\n\r" + dbsEx.Message, "Ustawienia bazy danych");
 			}
 			finally 
 			{
@@ -637,6 +639,11 @@ namespace PelveVia.Ui
                 {
                 }
             }
+            finally
+            {
+                // Pooling is off, so a connection left open would keep its server session.
+                this.connection.Close();
+            }
 			return 0;
 		}
         private int test(ref string ConnectionError)
@@ -681,9 +688,16 @@ namespace PelveVia.Ui
 		{
 			//Pobranie listy adresów IP odnalezionych dla podanego hosta
 			//Jeżeli nic nie zwróci oznacza to brak istnienia danego komputera
-			if (System.Net.Dns.GetHostByName(server).AddressList.Length > 0)
+			try
 			{
-				return true;
+				if (System.Net.Dns.GetHostByName(server).AddressList.Length > 0)
+				{
+					return true;
+				}
+			}
+			catch (System.Net.Sockets.SocketException)
+			{
+				// A name that does not resolve throws instead of giving an empty list.
 			}
 			return false;
 		}

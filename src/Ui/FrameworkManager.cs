@@ -66,15 +66,17 @@ namespace PelveVia.Ui
             FileInfo fi = new FileInfo(Application.StartupPath + "\\" + name);
             if (fi.Exists)
             {
+                FileStream fdesktop = null;
                 try
                 {
-                    FileStream fdesktop = new FileStream(fi.FullName, FileMode.Open);
+                    fdesktop = new FileStream(fi.FullName, FileMode.Open);
                     base.LoadLayoutFile(fdesktop);
                     fdesktop.Close();
                     _isLayoutLoaded = true;
                 }
                 catch (Exception)
                 {
+                    if (fdesktop != null) fdesktop.Close();
                 }
             }
         }
@@ -98,6 +100,8 @@ namespace PelveVia.Ui
                 connectedContainer.SuspendLayout();
                 connectedContainer.Panels.Add(contentContainer);
                 connectedContainer.SelectedPanel = contentContainer;
+                // Every content shown in the container comes here, so the handler is attached once only.
+                contentContainer.ContentContainerClosed -= new EventHandler(contentContainerClosed);
                 contentContainer.ContentContainerClosed += new EventHandler(contentContainerClosed);
                 connectedContainer.ResumeLayout();
                 contentContainer.SetActiveOnNavigator();
