@@ -98,7 +98,7 @@ namespace PelveVia.ErrorHandling
             this.uiShowDetails.Size = new System.Drawing.Size(80, 23);
             this.uiShowDetails.TabIndex = 13;
             this.uiShowDetails.Text = "Szczegóły >>";
-            this.uiShowDetails.Click += new System.EventHandler(this.velletecButton1_Click);
+            this.uiShowDetails.Click += new System.EventHandler(this.uiShowDetails_Click);
             // 
             // uiSend
             // 
@@ -108,7 +108,7 @@ namespace PelveVia.ErrorHandling
             this.uiSend.Size = new System.Drawing.Size(136, 23);
             this.uiSend.TabIndex = 14;
             this.uiSend.Text = "Wyślij raport o błędach";
-            this.uiSend.Click += new System.EventHandler(this.velletecButton1_Click_1);
+            this.uiSend.Click += new System.EventHandler(this.uiSend_Click);
             // 
             // uiCancel
             // 
@@ -119,7 +119,7 @@ namespace PelveVia.ErrorHandling
             this.uiCancel.Size = new System.Drawing.Size(72, 23);
             this.uiCancel.TabIndex = 14;
             this.uiCancel.Text = "Nie wysyłaj";
-            this.uiCancel.Click += new System.EventHandler(this.buttonOK_Click);
+            this.uiCancel.Click += new System.EventHandler(this.uiCancel_Click);
             // 
             // uiMainGroup
             // 

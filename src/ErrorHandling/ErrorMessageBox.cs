@@ -112,17 +112,17 @@ namespace PelveVia.ErrorHandling
             this.uiTextContact.Text = loadContact();
         }
 
-        private void buttonOK_Click(object sender, EventArgs e)
+        private void uiCancel_Click(object sender, EventArgs e)
         {
             this.DialogResult = DialogResult.OK;
         }
 
-        private void velletecButton1_Click(object sender, EventArgs e)
+        private void uiShowDetails_Click(object sender, EventArgs e)
         {
             showHideDetails();
         }
 
-        private void velletecButton1_Click_1(object sender, EventArgs e)
+        private void uiSend_Click(object sender, EventArgs e)
         {
 
 

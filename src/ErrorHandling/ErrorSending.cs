@@ -167,7 +167,7 @@ namespace PelveVia.ErrorHandling
 			// Stopped first so the send runs only once per dialog.
 			timer.Stop();
 			// error is static and shared by every instance. The value set here is what
-			// errorTimer_Tick reads to pick the result.
+			// endTimer_Tick reads to pick the result.
 			error = !sendMail();
 			if(!error)
 			{
@@ -178,7 +178,7 @@ namespace PelveVia.ErrorHandling
 			showEndTimer(error ? 6 : 3);
 		}
 
-		private void errorTimer_Tick(object sender, System.EventArgs e)
+		private void endTimer_Tick(object sender, System.EventArgs e)
 		{
 			// Setting DialogResult closes a modal dialog. No reports failure and OK reports
 			// success.
@@ -196,7 +196,7 @@ namespace PelveVia.ErrorHandling
 		private void showEndTimer(int s)
 		{		
 			// The handler is added on every call, so this must run only once per instance.
-			endTimer.Tick += new EventHandler(errorTimer_Tick);
+			endTimer.Tick += new EventHandler(endTimer_Tick);
 			endTimer.Interval=s*1000;
 			endTimer.Start();
 		}

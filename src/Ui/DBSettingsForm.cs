@@ -240,7 +240,7 @@ namespace PelveVia.Ui
             this._uiDatabasesComboBox.VisualStyle = Janus.Windows.UI.VisualStyle.Office2003;
             this._uiDatabasesComboBox.SelectedItemChanged += new System.EventHandler(this._uiDatabasesComboBox_SelectedItemChanged);
             this._uiDatabasesComboBox.DroppingDown += new System.ComponentModel.CancelEventHandler(this._uiDatabasesComboBox_DroppingDown);
-            this._uiDatabasesComboBox.Enter += new System.EventHandler(this._uidatabasesComboBox_Enter);
+            this._uiDatabasesComboBox.Enter += new System.EventHandler(this._uiDatabasesComboBox_Enter);
             // 
             // _uiPasswordTextBox
             // 
@@ -313,7 +313,7 @@ namespace PelveVia.Ui
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Ustawienia - Baza danych";
-            this.Load += new System.EventHandler(this.SettingsForm_Load);
+            this.Load += new System.EventHandler(this.DBSettingsForm_Load);
             ((System.ComponentModel.ISupportInitialize)(this.uiGroupBox1)).EndInit();
             this.uiGroupBox1.ResumeLayout(false);
             this.uiGroupBox1.PerformLayout();
@@ -726,7 +726,7 @@ namespace PelveVia.Ui
 		//
 		//Metoda ładująca okno z ustawieniami bazy danych
 		//
-		private void SettingsForm_Load(object sender, System.EventArgs e)
+		private void DBSettingsForm_Load(object sender, System.EventArgs e)
 		{
 			//Odczytanie ustawień z objektu DBSettings wykorzystanego w konstruktorze obiektu
 			this._uiServersComboBox.Text = _config.Server;
@@ -910,7 +910,7 @@ namespace PelveVia.Ui
 			}
 		}
 
-		private void _uidatabasesComboBox_Enter(object sender, System.EventArgs e)
+		private void _uiDatabasesComboBox_Enter(object sender, System.EventArgs e)
 		{
 		}
 
