@@ -261,9 +261,9 @@ namespace PelveVia.ErrorHandling
             }
         }
 
-        private const int HORZRES = 8;
-        private const int VERTRES = 10;
-        private const int SRCCOPY = 0x00CC0020;
+        internal const int HORZRES = 8;
+        internal const int VERTRES = 10;
+        internal const int SRCCOPY = 0x00CC0020;
 
 
         private void captureScreen(string fileName, ImageFormat imageFormat)

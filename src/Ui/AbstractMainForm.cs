@@ -234,12 +234,10 @@ namespace PelveVia.Ui
 				Graphics graphics2 = Graphics.FromImage(bitmap);
 				IntPtr hdc = graphics.GetHdc();
 				IntPtr hdc2 = graphics2.GetHdc();
-				BitBlt(hdc2, 0, 0, imageSource.ClientRectangle.Width, imageSource.ClientRectangle.Height, hdc, 0, 0, 13369376);
+				BitBlt(hdc2, 0, 0, imageSource.ClientRectangle.Width, imageSource.ClientRectangle.Height, hdc, 0, 0, ErrorMessageBox.SRCCOPY);
 				graphics.ReleaseHdc(hdc);
 				graphics2.ReleaseHdc(hdc2);
-				Bitmap bitmap2 = bitmap;
-				// grayScale changes the bitmap in place, so bitmap2 still refers to the converted
-				// image.
+				// grayScale changes the bitmap in place, so the overlay shows the converted image.
 				if (freezType == FreezingTransformationType.GrayScale)
 				{
 					grayScale(bitmap);
@@ -251,7 +249,7 @@ namespace PelveVia.Ui
 				Rectangle rect = imageSource.TopLevelControl.RectangleToClient(screenRectangle);
 				_uiTmpFreezerPicture.Location = rect.Location;
 				_uiTmpFreezerPicture.Size = new Size(imageSource.ClientRectangle.Width, imageSource.ClientRectangle.Height);
-				_uiTmpFreezerPicture.Image = bitmap2;
+				_uiTmpFreezerPicture.Image = bitmap;
 				_uiTmpFreezerPicture.Visible = true;
 				_uiTmpFreezerPicture.Refresh();
 				graphics.Dispose();
@@ -385,9 +383,9 @@ namespace PelveVia.Ui
 		{
 			int windowDC = User32.GetWindowDC(User32.GetDesktopWindow());
 			int hdc = GDI32.CreateCompatibleDC(windowDC);
-			int hGdiObj = GDI32.CreateCompatibleBitmap(windowDC, GDI32.GetDeviceCaps(windowDC, 8), GDI32.GetDeviceCaps(windowDC, 10));
+			int hGdiObj = GDI32.CreateCompatibleBitmap(windowDC, GDI32.GetDeviceCaps(windowDC, ErrorMessageBox.HORZRES), GDI32.GetDeviceCaps(windowDC, ErrorMessageBox.VERTRES));
 			GDI32.SelectObject(hdc, hGdiObj);
-			GDI32.BitBlt(hdc, 0, 0, GDI32.GetDeviceCaps(windowDC, 8), GDI32.GetDeviceCaps(windowDC, 10), windowDC, 0, 0, 13369376);
+			GDI32.BitBlt(hdc, 0, 0, GDI32.GetDeviceCaps(windowDC, ErrorMessageBox.HORZRES), GDI32.GetDeviceCaps(windowDC, ErrorMessageBox.VERTRES), windowDC, 0, 0, ErrorMessageBox.SRCCOPY);
 			Image image = Image.FromHbitmap(new IntPtr(hGdiObj));
 			Bitmap bitmap = new Bitmap(image, image.Width, image.Height);
 			image.Dispose();
@@ -558,8 +556,8 @@ namespace PelveVia.Ui
 				try
 				{
 					panelObjects.Add(outlookNavigator, type);
-					((Janus.Windows.UI.Dock.UIPanelBase)outlookNavigator).Text = outlookNavigatorName;
-					((Janus.Windows.UI.Dock.UIPanelBase)outlookNavigator).Icon = outlookNavigatorIcon;
+					outlookNavigator.Text = outlookNavigatorName;
+					outlookNavigator.Icon = outlookNavigatorIcon;
 					outlookNavigator.StaticGroup = true;
 				}
 				catch
@@ -777,25 +775,25 @@ namespace PelveVia.Ui
 				{
 					if (panel.ActiveOutlookNavigatorPanel == SelectedOutlookNavigator)
 					{
-						((Janus.Windows.UI.Dock.UIPanelBase)panel).Closed = false;
+						panel.Closed = false;
 						continue;
 					}
-					((Janus.Windows.UI.Dock.UIPanelBase)panel).Closed = true;
+					panel.Closed = true;
 				}
 			}
 		}
 
 		public AbstractContent[] GetMostTopContentsFromOutlookNavigator(OutlookNavigator navi)
 		{
-			ArrayList arrayList = new ArrayList();
+			ArrayList contents = new ArrayList();
 			foreach (ContentContainer panel in _uiContentPanel.Panels)
 			{
 				if (panel.ActiveOutlookNavigatorPanel == navi)
 				{
-					arrayList.Add(panel.LastAbstractContent);
+					contents.Add(panel.LastAbstractContent);
 				}
 			}
-			return (AbstractContent[])arrayList.ToArray(typeof(AbstractContent));
+			return (AbstractContent[])contents.ToArray(typeof(AbstractContent));
 		}
 
 		/// <summary>
@@ -930,15 +928,15 @@ namespace PelveVia.Ui
 		{
 			get
 			{
-				int num = 0;
+				int count = 0;
 				foreach (UIPanelGroup panel in _uiContentPanel.Panels)
 				{
 					if (panel.Visible)
 					{
-						num++;
+						count++;
 					}
 				}
-				return num;
+				return count;
 			}
 		}
 
@@ -970,7 +968,7 @@ namespace PelveVia.Ui
 		{
 			get
 			{
-				return (OutlookNavigator)(object)_uiNaviPanel.SelectedPanel;
+				return (OutlookNavigator)_uiNaviPanel.SelectedPanel;
 			}
 			set
 			{
@@ -996,7 +994,7 @@ namespace PelveVia.Ui
 			{
 				if (_uiContentPanel != null && _uiContentPanel.SelectedPanel != null)
 				{
-					return ((ContentContainer)(object)_uiContentPanel.SelectedPanel).LastAbstractContent;
+					return ((ContentContainer)_uiContentPanel.SelectedPanel).LastAbstractContent;
 				}
 				return null;
 			}
@@ -1026,7 +1024,7 @@ namespace PelveVia.Ui
 		{
 			get
 			{
-				return ((Janus.Windows.UI.Dock.UIPanelBase)_uiContentPanel).CaptionFormatStyle;
+				return _uiContentPanel.CaptionFormatStyle;
 			}
 		}
 
@@ -1034,7 +1032,7 @@ namespace PelveVia.Ui
 		{
 			get
 			{
-				return ((Janus.Windows.UI.Dock.UIPanelBase)_uiContentPanel).ActiveCaptionFormatStyle;
+				return _uiContentPanel.ActiveCaptionFormatStyle;
 			}
 		}
 
@@ -1054,7 +1052,7 @@ namespace PelveVia.Ui
 		{
 			if (!(e.Control is ContentContainer))
 			{
-				ContentPanel.Panels.Remove((UIPanelBase)(object)e.Control);
+				ContentPanel.Panels.Remove((UIPanelBase)e.Control);
 			}
 		}
 
@@ -1091,7 +1089,7 @@ namespace PelveVia.Ui
 		{
 			if (e.Button == MouseButtons.Left && e.X < _uiNaviPanel.Width - 4 && !FrameworkManager.GetInstance().TabPageChanging)
 			{
-				ShowPanel((OutlookNavigator)(object)_uiNaviPanel.SelectedPanel);
+				ShowPanel((OutlookNavigator)_uiNaviPanel.SelectedPanel);
 			}
 			_uiNaviPanel.SelectedPanelChanged += _uiNaviPanel_SelectedPanelChanged;
 		}
@@ -1127,7 +1125,7 @@ namespace PelveVia.Ui
 			{
 				OutlookNavigator selectedOutlookNavigator = SelectedOutlookNavigator;
 				FrameworkManager.GetInstance().TabPageChanging = true;
-				((ContentContainer)(object)e.Panel).SetActiveOnNavigator();
+				((ContentContainer)e.Panel).SetActiveOnNavigator();
 				FrameworkManager.GetInstance().TabPageChanging = false;
 				if (selectedOutlookNavigator != SelectedOutlookNavigator)
 				{
@@ -1144,7 +1142,7 @@ namespace PelveVia.Ui
 		{
 			if (!FrameworkManager.GetInstance().TabPageChanging)
 			{
-				ShowPanel((OutlookNavigator)(object)_uiNaviPanel.SelectedPanel);
+				ShowPanel((OutlookNavigator)_uiNaviPanel.SelectedPanel);
 			}
 		}
 
@@ -1268,12 +1266,12 @@ namespace PelveVia.Ui
 		private void SetContentHeight()
 		{
 			_uiContentPanel.SizeChanged -= _uiContentPanel_SizeChanged;
-			int num = 0;
+			int statusBarHeight = 0;
 			if (_uiStatusBar.Visible)
 			{
-				num = _uiStatusBar.Height;
+				statusBarHeight = _uiStatusBar.Height;
 			}
-			_uiContentPanel.Size = new Size(_uiContentPanel.Width, base.Height - _uiContentPanel.Location.Y - num - SystemInformation.CaptionHeight - 7);
+			_uiContentPanel.Size = new Size(_uiContentPanel.Width, base.Height - _uiContentPanel.Location.Y - statusBarHeight - SystemInformation.CaptionHeight - 7);
 			_uiContentPanel.SizeChanged += _uiContentPanel_SizeChanged;
 		}
 
@@ -1299,10 +1297,10 @@ namespace PelveVia.Ui
 					return;
 				}
 			}
-			for (int num = _uiContentPanel.Panels.Count - 1; num >= 0; num--)
+			for (int i = _uiContentPanel.Panels.Count - 1; i >= 0; i--)
 			{
-				_uiContentPanel.SelectedPanel = _uiContentPanel.Panels[num];
-				if (!((ContentContainer)(object)_uiContentPanel.Panels[num]).CloseEntirePath())
+				_uiContentPanel.SelectedPanel = _uiContentPanel.Panels[i];
+				if (!((ContentContainer)_uiContentPanel.Panels[i]).CloseEntirePath())
 				{
 					e.Cancel = true;
 					break;

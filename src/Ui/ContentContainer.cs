@@ -271,7 +271,7 @@ namespace PelveVia.Ui
             // OutlookNavigator, or the casts below throw.
             if (ActiveOutlookNavigatorPanel != null)
                 ((UIPanelGroup)FrameworkManager.GetInstance().Panels[0]).SelectedPanel = ActiveOutlookNavigatorPanel;
-            if (((OutlookNavigator)((UIPanelGroup)FrameworkManager.GetInstance().Panels[0]).SelectedPanel) != null)
+            if (((UIPanelGroup)FrameworkManager.GetInstance().Panels[0]).SelectedPanel != null)
                 ((OutlookNavigator)((UIPanelGroup)FrameworkManager.GetInstance().Panels[0]).SelectedPanel).SetAbstractNavigator(ActiveNavigator);
         }
 
