@@ -71,10 +71,12 @@ namespace PelveVia.Ui
                 {
                     fdesktop = new FileStream(fi.FullName, FileMode.Open);
                     base.LoadLayoutFile(fdesktop);
-                    fdesktop.Close();
                     _isLayoutLoaded = true;
                 }
                 catch (Exception)
+                {
+                }
+                finally
                 {
                     if (fdesktop != null) fdesktop.Close();
                 }
