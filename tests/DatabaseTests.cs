@@ -155,12 +155,14 @@ namespace PelveVia.Tests
 			Assert.Equal(expected, CheckConnection(sql.Address, login, password, database));
 		}
 
-		[Fact]
-		public void CheckConnectionToAHostWithoutServerReportsNoDefaultInstance()
+		[Theory]
+		[InlineData("127.0.0.77")]
+		[InlineData("127.0.0.77,14340")]
+		public void CheckConnectionToAHostWithoutServerReportsNoDefaultInstance(string server)
 		{
 			// A loopback address on which nothing listens: the README's servers take 127.0.0.1 only.
 			Assert.Equal("Uzyskano połączenie ze zdalnym komputerem jednak nie odnaleziono na nim domyślnej instancji SQL Servera.",
-				CheckConnection("127.0.0.77", "tester", "secret", "TestDb"));
+				CheckConnection(server, "tester", "secret", "TestDb"));
 		}
 
 		[Theory]

@@ -690,7 +690,8 @@ namespace PelveVia.Ui
 			//Jeżeli nic nie zwróci oznacza to brak istnienia danego komputera
 			try
 			{
-				if (System.Net.Dns.GetHostByName(server).AddressList.Length > 0)
+				// The host alone is looked up: "HOST,PORT" gives "HOST".
+				if (System.Net.Dns.GetHostByName(server.Split(new char[]{','})[0]).AddressList.Length > 0)
 				{
 					return true;
 				}
